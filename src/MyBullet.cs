@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves along its forward axis each physics step and is destroyed on hitting a wall, not pooled.
+/// </summary>
+public class MyBullet : MonoBehaviour
+{
+
+    private void FixedUpdate()
+    {
+        //Automove
+        transform.position += transform.forward * Time.fixedDeltaTime * BulletSpeed;
+    }
+
+    public float BulletSpeed = 20f;
+
+
+
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        var tag = collision.tag;
+        if(tag == "Wall")
+        {
+            Destroy(gameObject);
+        }
+    }
+}
