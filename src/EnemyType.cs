@@ -1,0 +1,7 @@
+/// <summary>
+/// Enemy kinds that mapCreat spawns, in the order of its EnemiesList.
+/// </summary>
+public enum EnemyType
+{
+    GreenEnemy, ChestEnemy, WizardEnemy, Boss
+}
