@@ -24,7 +24,7 @@ namespace UnityEngine
         private static readonly List<GameObject> pendingDestroys = new List<GameObject>();
         private static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
         private static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
-        private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+        private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>(new ByReference());
         private static readonly Dictionary<Type, FieldInfo[]> publicFields = new Dictionary<Type, FieldInfo[]>();
 
         private static bool building;
@@ -336,9 +336,15 @@ namespace UnityEngine
                 anyDestroyed = false;
                 liveObjects.RemoveAll(o => !o.IsLive);
                 behaviours.RemoveAll(b => !b.gameObject.IsLive);
-                colliders.RemoveAll(c => !c.gameObject.IsLive);
+                colliders.RemoveAll(c => !c.gameObject.IsLive && Forgotten(c));
                 bodies.RemoveAll(b => !b.gameObject.IsLive);
             }
+        }
+
+        private static bool Forgotten(Collider2D c)
+        {
+            Physics2D.Forget(c);
+            return true;
         }
 
         private static void MarkDestroyed(GameObject o)
@@ -377,8 +383,26 @@ namespace UnityEngine
         internal static void Send(GameObject o, string name, object[] arguments)
         {
             if (!o.IsLive || !o.activeInHierarchy) return;
-            foreach (Component c in o.components.ToArray())
-                if (c is MonoBehaviour b) Call(b, name, arguments);
+            int count = o.components.Count;
+            for (int i = 0; i < count && i < o.components.Count; i++)
+                if (o.components[i] is MonoBehaviour b) Call(b, name, arguments);
+        }
+
+        internal static bool Receives(GameObject o, string name)
+        {
+            foreach (Component c in o.components)
+                if (c is MonoBehaviour b && Find(b.GetType(), name, 1) != null) return true;
+            return false;
+        }
+
+        /// <summary>Message names are literals, so the method cache compares them by reference (fast).</summary>
+        private sealed class ByReference : IEqualityComparer<(Type, string, int)>
+        {
+            public bool Equals((Type, string, int) a, (Type, string, int) b) =>
+                a.Item1 == b.Item1 && ReferenceEquals(a.Item2, b.Item2) && a.Item3 == b.Item3;
+
+            public int GetHashCode((Type, string, int) key) =>
+                HashCode.Combine(key.Item1, System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(key.Item2), key.Item3);
         }
 
         // ---- invokes and coroutines ----

@@ -57,6 +57,7 @@ namespace UnityEngine
             bool wasActive = activeInHierarchy;
             if (!value && wasActive && IsLive) Engine.Deactivate(this);
             active = value;
+            transform.Touch();
             if (value && activeInHierarchy && IsLive) Engine.Activate(this);
         }
 
@@ -91,6 +92,7 @@ namespace UnityEngine
         {
             component.gameObject = this;
             components.Add(component);
+            if (components.Count > 1) transform.Touch();
             if (IsLive) Engine.AddLive(component);
         }
 
@@ -124,10 +126,30 @@ namespace UnityEngine
     /// <summary>Positions are kept local to the parent, so children follow it (no scale).</summary>
     public class Transform : Component
     {
+        private static int changes;
+        private int changed;
         private Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
-        internal Vector3 localPosition;
-        internal Quaternion localRotation = Quaternion.identity;
+        private Vector3 localPositionValue;
+        private Quaternion localRotationValue = Quaternion.identity;
+
+        internal Vector3 localPosition
+        {
+            get { return localPositionValue; }
+            set { localPositionValue = value; Touch(); }
+        }
+
+        internal Quaternion localRotation
+        {
+            get { return localRotationValue; }
+            set { localRotationValue = value; Touch(); }
+        }
+
+        /// <summary>Marks a change of place, parent, activity or components, for the physics.</summary>
+        internal void Touch() { changed = ++changes; }
+
+        /// <summary>The last change of this transform or of an ancestor.</summary>
+        internal int Changed() => parentTransform == null ? changed : Math.Max(changed, parentTransform.Changed());
 
         public Vector3 position
         {
@@ -163,6 +185,7 @@ namespace UnityEngine
             parentTransform?.children.Remove(this);
             parentTransform = newParent;
             newParent?.children.Add(this);
+            Touch();
             position = worldPosition;
             rotation = worldRotation;
         }

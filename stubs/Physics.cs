@@ -21,6 +21,8 @@ namespace UnityEngine
         internal readonly int id = ++lastId;
         internal float minX, minY, maxX, maxY;
         internal int seen;
+        internal int known = -1;
+        internal readonly List<(int, int)> cells = new List<(int, int)>();
         internal Rigidbody2D body;
 
         public bool isTrigger;
@@ -98,10 +100,15 @@ namespace UnityEngine
         private const float CellSize = 4;
         private static readonly Vector2 gravity = new Vector2(0, -9.81f);
         private static readonly Dictionary<(int, int), List<Collider2D>> grid = new Dictionary<(int, int), List<Collider2D>>();
-        private static Dictionary<(int, int), (Collider2D a, Collider2D b)> contacts = new Dictionary<(int, int), (Collider2D, Collider2D)>();
+        private static readonly Dictionary<(int, int), List<Collider2D>> still = new Dictionary<(int, int), List<Collider2D>>();
+        private static Dictionary<(int, int), (Collider2D a, Collider2D b, bool stay)> contacts = new Dictionary<(int, int), (Collider2D, Collider2D, bool)>();
         private static int query;
 
-        internal static void Clear() => contacts.Clear();
+        internal static void Clear()
+        {
+            contacts.Clear();
+            still.Clear();
+        }
 
         /// <summary>The nearest non-trigger box on the mask's layers; a default hit (point zero) when none.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
@@ -157,14 +164,22 @@ namespace UnityEngine
             return false;
         }
 
-        private static void AddToGrid(Collider2D c)
+        /// <summary>Colliders with no body stay in their cells until their object moves or changes.</summary>
+        private static void AddToGrid(Collider2D c, Dictionary<(int, int), List<Collider2D>> cells, List<(int, int)> placed)
         {
             for (int x = (int)Math.Floor(c.minX / CellSize); x <= (int)Math.Floor(c.maxX / CellSize); x++)
                 for (int y = (int)Math.Floor(c.minY / CellSize); y <= (int)Math.Floor(c.maxY / CellSize); y++)
                 {
-                    if (!grid.TryGetValue((x, y), out List<Collider2D> cell)) grid[(x, y)] = cell = new List<Collider2D>();
+                    if (!cells.TryGetValue((x, y), out List<Collider2D> cell)) cells[(x, y)] = cell = new List<Collider2D>();
                     cell.Add(c);
+                    placed?.Add((x, y));
                 }
+        }
+
+        internal static void Forget(Collider2D c)
+        {
+            foreach ((int, int) key in c.cells) still[key].Remove(c);
+            c.cells.Clear();
         }
 
         private static List<Collider2D> Near(Collider2D c)
@@ -173,14 +188,22 @@ namespace UnityEngine
             List<Collider2D> found = new List<Collider2D>();
             for (int x = (int)Math.Floor(c.minX / CellSize); x <= (int)Math.Floor(c.maxX / CellSize); x++)
                 for (int y = (int)Math.Floor(c.minY / CellSize); y <= (int)Math.Floor(c.maxY / CellSize); y++)
-                    if (grid.TryGetValue((x, y), out List<Collider2D> cell))
-                        foreach (Collider2D other in cell)
-                            if (other.seen != query && other != c)
-                            {
-                                other.seen = query;
-                                found.Add(other);
-                            }
+                {
+                    Collect(c, still, (x, y), found);
+                    Collect(c, grid, (x, y), found);
+                }
             return found;
+        }
+
+        private static void Collect(Collider2D c, Dictionary<(int, int), List<Collider2D>> cells, (int, int) key, List<Collider2D> found)
+        {
+            if (!cells.TryGetValue(key, out List<Collider2D> cell)) return;
+            foreach (Collider2D other in cell)
+                if (other.seen != query && other != c)
+                {
+                    other.seen = query;
+                    found.Add(other);
+                }
         }
 
         internal static void Step()
@@ -193,40 +216,54 @@ namespace UnityEngine
                 if (body.velocity.x != 0 || body.velocity.y != 0) body.transform.position += (Vector3)(body.velocity * dt);
             }
 
-            grid.Clear();
             List<Collider2D> moving = new List<Collider2D>();
             foreach (Collider2D c in Engine.colliders)
             {
+                int changed = c.transform.Changed();
+                if (changed == c.known && c.body == null) continue;
+                c.known = changed;
+                Forget(c);
                 if (!Active(c)) continue;
-                c.body = c.gameObject.GetComponentInParent<Rigidbody2D>();
+                c.body = BodyOf(c.gameObject);
                 c.UpdateBounds();
-                if (c.body == null) AddToGrid(c);
+                if (c.body == null) AddToGrid(c, still, c.cells);
                 else moving.Add(c);
             }
             foreach (Collider2D c in moving)
                 if (!c.isTrigger && c is BoxCollider2D)
                     foreach (Collider2D wall in Near(c))
                         if (!wall.isTrigger && wall is BoxCollider2D) PushOut(c, wall);
+            grid.Clear();
             foreach (Collider2D c in moving)
             {
                 c.UpdateBounds();
-                AddToGrid(c);
+                AddToGrid(c, grid, null);
             }
 
-            Dictionary<(int, int), (Collider2D a, Collider2D b)> now = new Dictionary<(int, int), (Collider2D, Collider2D)>();
+            Dictionary<(int, int), (Collider2D a, Collider2D b, bool stay)> now = new Dictionary<(int, int), (Collider2D, Collider2D, bool)>();
             foreach (Collider2D c in moving)
                 foreach (Collider2D other in Near(c))
                 {
                     if (other.body == c.body || (other.body != null && other.id < c.id) || !Overlap(c, other)) continue;
-                    now[(Math.Min(c.id, other.id), Math.Max(c.id, other.id))] = (c, other);
+                    (int, int) key = (Math.Min(c.id, other.id), Math.Max(c.id, other.id));
+                    now[key] = contacts.TryGetValue(key, out var known) ? known : (c, other, Stays(c) || Stays(other));
                 }
 
-            Dictionary<(int, int), (Collider2D a, Collider2D b)> before = contacts;
+            Dictionary<(int, int), (Collider2D a, Collider2D b, bool stay)> before = contacts;
             contacts = now;
-            foreach (KeyValuePair<(int, int), (Collider2D a, Collider2D b)> pair in now)
-                Tell(pair.Value.a, pair.Value.b, before.ContainsKey(pair.Key) ? "Stay" : "Enter");
-            foreach (KeyValuePair<(int, int), (Collider2D a, Collider2D b)> pair in before)
+            foreach (KeyValuePair<(int, int), (Collider2D a, Collider2D b, bool stay)> pair in now)
+                if (!before.ContainsKey(pair.Key)) Tell(pair.Value.a, pair.Value.b, "Enter");
+                else if (pair.Value.stay) Tell(pair.Value.a, pair.Value.b, "Stay");
+            foreach (KeyValuePair<(int, int), (Collider2D a, Collider2D b, bool stay)> pair in before)
                 if (!now.ContainsKey(pair.Key)) Tell(pair.Value.a, pair.Value.b, "Exit");
+        }
+
+        private static Rigidbody2D BodyOf(GameObject o)
+        {
+            for (Transform t = o.transform; t != null; t = t.parent)
+                foreach (Component c in t.gameObject.components)
+                    if (c is Rigidbody2D body) return body;
+            return null;
         }
 
         private static void PushOut(Collider2D c, Collider2D wall)
@@ -260,6 +297,10 @@ namespace UnityEngine
             Send(a, message, trigger ? b : Collision(b));
             Send(b, message, trigger ? a : Collision(a));
         }
+
+        /// <summary>Whether a script on the collider's object or its body's object has OnTriggerStay2D.</summary>
+        private static bool Stays(Collider2D c) =>
+            Engine.Receives(c.gameObject, "OnTriggerStay2D") || (c.body != null && Engine.Receives(c.body.gameObject, "OnTriggerStay2D"));
 
         private static Collision2D Collision(Collider2D other) => new Collision2D
         {
