@@ -57,9 +57,8 @@ public class RoomTrigger : MonoBehaviour
 
     private void OnTriggerStay2D(Collider2D collision)
     {
-        // hasConstruct makes sealing run once; the check is >= 0, so an already cleared room still
-        // seals.
-        if (Enemiescut >= 0 && collision.tag == "Hero" && !hasConstruct)
+        // hasConstruct makes sealing run once; only a room whose enemies remain seals.
+        if (Enemiescut > 0 && collision.tag == "Hero" && !hasConstruct)
         {
             hasConstruct = true;
             StartCoroutine(construct());

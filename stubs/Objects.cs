@@ -171,6 +171,10 @@ namespace UnityEngine
 
         public Vector3 forward => rotation * Vector3.forward;
 
+        /// <summary>Host: the children, in the order they were added.</summary>
+        public int childCount => children.Count;
+        public Transform GetChild(int index) => children[index];
+
         /// <summary>Setting it keeps the world position and rotation.</summary>
         public Transform parent
         {

@@ -42,3 +42,9 @@ public abstract class Play
 
     protected static void NoErrors() => Assert.Empty(Engine.Errors);
 }
+
+public static class Hierarchy
+{
+    public static IEnumerable<GameObject> Children(this Transform t) => Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).gameObject);
+    public static bool CompareTag(this GameObject o, string tag) => o.tag == tag;
+}
