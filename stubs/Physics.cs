@@ -232,13 +232,17 @@ namespace UnityEngine
             foreach (Collider2D c in moving)
                 if (!c.isTrigger && c is BoxCollider2D)
                     foreach (Collider2D wall in Near(c))
-                        if (!wall.isTrigger && wall is BoxCollider2D) PushOut(c, wall);
+                        if (!wall.isTrigger && wall.body == null && wall is BoxCollider2D) PushOut(c, wall);
             grid.Clear();
             foreach (Collider2D c in moving)
             {
                 c.UpdateBounds();
                 AddToGrid(c, grid, null);
             }
+            foreach (Collider2D c in moving)
+                if (!c.isTrigger && c is BoxCollider2D)
+                    foreach (Collider2D other in Near(c))
+                        if (!other.isTrigger && other.body != null && other.body != c.body && other.id > c.id && other is BoxCollider2D) PushOut(c, other);
 
             Dictionary<(int, int), (Collider2D a, Collider2D b, bool stay)> now = new Dictionary<(int, int), (Collider2D, Collider2D, bool)>();
             foreach (Collider2D c in moving)
@@ -266,26 +270,30 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>Out of a wall along the shorter axis; two bodies (mass 1 each) move half of it each.</summary>
         private static void PushOut(Collider2D c, Collider2D wall)
         {
             c.UpdateBounds();
+            wall.UpdateBounds();
             float right = wall.maxX - c.minX, left = c.maxX - wall.minX, up = wall.maxY - c.minY, down = c.maxY - wall.minY;
             float x = Math.Min(right, left), y = Math.Min(up, down);
             if (x <= 0 || y <= 0) return;
-            Rigidbody2D body = c.body;
-            if (x < y)
-            {
-                float dx = right < left ? right : -left;
-                body.transform.position += new Vector3(dx, 0);
-                if (body.velocity.x * dx < 0) body.velocity.x = 0;
-            }
+            Vector3 push = x < y ? new Vector3(right < left ? right : -left, 0) : new Vector3(0, up < down ? up : -down);
+            if (wall.body == null) Move(c.body, push);
             else
             {
-                float dy = up < down ? up : -down;
-                body.transform.position += new Vector3(0, dy);
-                if (body.velocity.y * dy < 0) body.velocity.y = 0;
+                Move(c.body, push / 2);
+                Move(wall.body, push / -2);
+                wall.UpdateBounds();
             }
             c.UpdateBounds();
+        }
+
+        private static void Move(Rigidbody2D body, Vector3 push)
+        {
+            body.transform.position += push;
+            if (body.velocity.x * push.x < 0) body.velocity.x = 0;
+            if (body.velocity.y * push.y < 0) body.velocity.y = 0;
         }
 
         private static void Tell(Collider2D a, Collider2D b, string phase)
