@@ -23,9 +23,8 @@ public class TreaSureChest : MonoBehaviour
     }
     private void Update()
     {
-        // After opening, the enter trigger no longer sets inArea, but a hero still inside keeps it
-        // true, so E can drop another item.
-        if (Input.GetKeyDown(KeyCode.E) && inArea)
+        // The chest opens once; after that E does nothing, even for a hero still inside.
+        if (Input.GetKeyDown(KeyCode.E) && inArea && !isOpen)
         {
             isOpen = true;
             Interact.SetActive(false);
