@@ -302,7 +302,7 @@ namespace UnityEngine
                     return listCopy;
             }
             Type type = value.GetType();
-            if (type.IsClass && type != typeof(string) && type.IsSerializable)
+            if (type.IsClass && type != typeof(string) && type.IsDefined(typeof(SerializableAttribute), false))
             {
                 object copy = Activator.CreateInstance(type);
                 CopyFields(value, copy, map);
