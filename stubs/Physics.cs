@@ -69,13 +69,11 @@ namespace UnityEngine
     {
         public GameObject gameObject;
         public Rigidbody2D rigidbody;
-        public Collider2D collider;
     }
 
     public struct RaycastHit2D
     {
         public Vector2 point;
-        public Collider2D collider;
     }
 
     public static class LayerMask
@@ -108,6 +106,7 @@ namespace UnityEngine
         {
             contacts.Clear();
             still.Clear();
+            grid.Clear();
         }
 
         /// <summary>The nearest non-trigger box on the mask's layers; a default hit (point zero) when none.</summary>
@@ -123,7 +122,7 @@ namespace UnityEngine
                 if (Clip(origin, d * distance, c, out float enter, out _) && enter * distance < nearestT)
                 {
                     nearestT = enter * distance;
-                    nearest = new RaycastHit2D { point = origin + d * nearestT, collider = c };
+                    nearest = new RaycastHit2D { point = origin + d * nearestT };
                 }
             }
             return nearest;
@@ -314,7 +313,6 @@ namespace UnityEngine
         {
             gameObject = other.body != null ? other.body.gameObject : other.gameObject,
             rigidbody = other.body,
-            collider = other,
         };
 
         private static void Send(Collider2D self, string message, object other)
