@@ -1,6 +1,5 @@
 // The engine's part that scene files would play: builds scene 0 (main menu) and scene 1 (the game)
 // on the engine stand-in, with the fields that the inspector would set. Art is blank.
-using System.Reflection;
 using Cinemachine;
 using UnityEngine;
 using UnityEngine.Experimental.Rendering.Universal;
