@@ -38,7 +38,7 @@ public static class Program
         switch (words[0])
         {
             case "wait":
-                for (int i = 0; i < Math.Round(Number(words[1]) / Engine.FrameTime) && !Application.HasQuit; i++) Engine.Step();
+                Engine.Run(Number(words[1]));
                 break;
             case "key":
                 Input.PressKey(Enum.Parse<KeyCode>(words[1]));

@@ -71,10 +71,10 @@ namespace UnityEngine
             Application.HasQuit = false;
         }
 
-        /// <summary>Host: runs whole frames for the given seconds.</summary>
+        /// <summary>Host: runs whole frames for the given seconds, or until a script quits.</summary>
         public static void Run(float seconds)
         {
-            for (int i = 0; i < Math.Round(seconds / FrameTime); i++) Step();
+            for (int i = 0; i < Math.Round(seconds / FrameTime) && !Application.HasQuit; i++) Step();
         }
 
         /// <summary>Host: runs one frame.</summary>
