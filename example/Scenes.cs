@@ -87,7 +87,8 @@ public static class Scenes
         manager.GhostPool = Pool("GhostPool", BulletPrefab("Ghost", false, "GhostVFX"), 8);
         GameObject barrier = Obj("Barrier");
         barrier.tag = "Wall";
-        Box(barrier, 2, false);
+        // The box sits one unit above the pivot: RoomTrigger places each barrier one unit below its spot.
+        Box(barrier, 2, false).offset = new Vector2(0, 1);
         manager.HinderPool = Pool("HinderPool", barrier, 12);
         manager.RespawnPool = Pool("RespawnPool", Obj("RespawnVFX"), 1);
         manager.PortalPool = Pool("PortalPool", PortalPrefab(), 1);

@@ -37,7 +37,7 @@ public class HeroTests : Play
         Assert.InRange(hero.transform.position.x - start.x, 7.5f, 8.1f);
 
         Vector3 before = hero.transform.position;
-        Manager.HinderPool.SpawnObject(before + new Vector3(-4, 0), Quaternion.identity);
+        Manager.HinderPool.SpawnObject(before + new Vector3(-4, -1), Quaternion.identity);
         Input.SetAxis("Horizontal", -1);
         Engine.Step();
         Input.SetAxis("Horizontal", 0);
@@ -74,7 +74,7 @@ public class HeroTests : Play
     public void WallsReturnBulletsUnlessSeparationLetsThemThroughForSixSeconds()
     {
         HeroControl hero = StartGame();
-        Manager.HinderPool.SpawnObject(hero.transform.position + new Vector3(3, 1), Quaternion.identity);
+        Manager.HinderPool.SpawnObject(hero.transform.position + new Vector3(3, 0), Quaternion.identity);
         Aim(hero, hero.transform.position + new Vector3(3, 1));
         Input.SetMouseButton(true);
         Engine.Step();

@@ -150,7 +150,7 @@ public class ItemTests : Play
     {
         HeroControl hero = StartGame();
         Vector3 start = hero.transform.position;
-        Manager.HinderPool.SpawnObject(start + new Vector3(5, 0), Quaternion.identity);
+        Manager.HinderPool.SpawnObject(start + new Vector3(5, -1), Quaternion.identity);
         GameObject shot = new GameObject("MyBullet");
         shot.transform.position = start;
         shot.transform.rotation = Quaternion.Euler(0, 90, 0);

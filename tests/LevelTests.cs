@@ -34,12 +34,18 @@ public class LevelTests : Play
     public void EnteringARoomSealsItsExitsUntilItsEnemiesAreDead()
     {
         HeroControl hero = StartGame();
-        RoomTrigger room = All<RoomTrigger>().First(r => !r.IsBossRoom);
+        RoomTrigger room = All<RoomTrigger>().First(r => !r.IsBossRoom && (r.Leftstreet || r.Rightstreet));
         int exits = new[] { room.Upstreet, room.Downstreet, room.Leftstreet, room.Rightstreet }.Count(e => e);
         hero.transform.position = room.transform.position;
         Engine.Run(1);
         GameObject[] barriers = Manager.HinderComposite.transform.Children().ToArray();
         Assert.Equal(3 * exits, barriers.Count(b => b.activeSelf));
+        int side = room.Leftstreet ? -1 : 1;
+        hero.transform.position = room.transform.position + new Vector3(side * (room.Distance - 4), 3.1f);
+        Input.SetAxis("Horizontal", side);
+        Engine.Run(1.5f);
+        Input.SetAxis("Horizontal", 0);
+        Assert.InRange(side * (hero.transform.position.x - room.transform.position.x), 0, room.Distance);
         foreach (GameObject enemy in room.transform.Children().Where(c => c.CompareTag("Enemy")).ToArray())
             enemy.SendMessage("HealthChange", 100);
         Engine.Run(1);
