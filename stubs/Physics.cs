@@ -254,11 +254,11 @@ namespace UnityEngine
 
             Dictionary<(int, int), (Collider2D a, Collider2D b, bool stay)> before = contacts;
             contacts = now;
+            foreach (KeyValuePair<(int, int), (Collider2D a, Collider2D b, bool stay)> pair in before)
+                if (!now.ContainsKey(pair.Key)) Tell(pair.Value.a, pair.Value.b, "Exit");
             foreach (KeyValuePair<(int, int), (Collider2D a, Collider2D b, bool stay)> pair in now)
                 if (!before.ContainsKey(pair.Key)) Tell(pair.Value.a, pair.Value.b, "Enter");
                 else if (pair.Value.stay) Tell(pair.Value.a, pair.Value.b, "Stay");
-            foreach (KeyValuePair<(int, int), (Collider2D a, Collider2D b, bool stay)> pair in before)
-                if (!now.ContainsKey(pair.Key)) Tell(pair.Value.a, pair.Value.b, "Exit");
         }
 
         private static Rigidbody2D BodyOf(GameObject o)

@@ -115,11 +115,15 @@ public class EnemyTests : Play
         Engine.Run(3);
         Assert.All(ghosts, g => Assert.False(g.gameObject.activeSelf));
 
-        hero.transform.position = boss.transform.position + new Vector3(8, 0);
-        Manager.HinderPool.SpawnObject(boss.transform.position + new Vector3(4, 0), Quaternion.identity);
+        RoomTrigger room = boss.gameObject.GetComponentInParent<RoomTrigger>();
+        boss.transform.position = room.transform.position + new Vector3(2, room.Distance - 3);
+        hero.transform.position = room.transform.position + new Vector3(-6, room.Distance + 2);
+        Engine.Step();
         boss.TransitionState(BossStateType.TwoAttack_2);
         Assert.True(boss.DashEffect.activeSelf);
-        Assert.True(RunUntil(() => !boss.DashEffect.activeSelf, 1));
+        Assert.True(RunUntil(() => !boss.DashEffect.activeSelf, 0.3f));
+        Engine.Run(1);
+        Assert.InRange(boss.transform.position.x - room.transform.position.x, -room.Distance, room.Distance);
         NoErrors();
     }
 
