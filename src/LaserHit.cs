@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Deals 1 damage to each enemy it stays on, gated by a shared timer that only advances on frames
-/// where no hit lands.
+/// Deals 1 damage to each enemy it stays on, gated by a shared timer that only advances on enemy
+/// contacts where no hit lands.
 /// </summary>
 public class LaserHit : MonoBehaviour
 {
@@ -30,7 +30,7 @@ public class LaserHit : MonoBehaviour
             collision.SendMessage("HealthChange", 1);
             timer = 0;
         }
-        else
+        else if (collision.tag == "Enemy")
         {
             timer += Time.deltaTime;
         }

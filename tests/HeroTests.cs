@@ -108,7 +108,7 @@ public class HeroTests : Play
         Assert.Equal(hero.Muzzle.transform.position, hero.laser.GetPosition(0));
         Assert.Equal(enemy.transform.position.x - 0.5f, hero.laser.GetPosition(1).x, 1);
         Engine.Run(0.2f);
-        Assert.True(enemy.parameter.health < 5);
+        Assert.Equal(4, enemy.parameter.health);
         Input.SetMouseButton(false);
         Engine.Step();
         Assert.False(hero.laser.enabled);
