@@ -68,11 +68,14 @@ public class HeartUI : MonoBehaviour
         StartCoroutine(DestroyHeart(v));
     }
     /// <summary>
-    /// Waits for the drop animation before hiding the heart.
+    /// Waits for the drop animation before hiding the heart, unless health has come back to cover it.
     /// </summary>
     IEnumerator DestroyHeart(int v)
     {
         yield return new WaitForSeconds(0.4f);
-        HeartGrop[v].SetActive(false);
+        if (PlayerManager.Instance.HeroHealth <= v)
+        {
+            HeartGrop[v].SetActive(false);
+        }
     }
 }

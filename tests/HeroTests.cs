@@ -142,12 +142,16 @@ public class HeroTests : Play
         Assert.Equal(4, Manager.HeroHealth);
 
         Manager.IsRing = true;
-        Manager.HeroHealth = 0;
+        while (Manager.HeroHealth > 1) { Engine.Step(); Manager.HeroHealth--; }
+        Engine.Run(1);
+        hero.ChangeHealth(-1);
         Engine.Run(0.2f);
         Assert.Equal(1, Manager.HeroHealth);
         Assert.False(Manager.IsRing);
         Assert.True(hero.gameObject.activeSelf);
         Assert.Single(Manager.RespawnPool.gameObject.transform.Children(), r => r.activeSelf);
+        Engine.Run(0.5f);
+        Assert.Equal(1, Find<HeartUI>().HeartGrop.Count(h => h.activeSelf));
 
         PlayerPrefs.SetInt("State", 1);
         hero.Die();
