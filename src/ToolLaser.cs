@@ -59,8 +59,7 @@ public class ToolLaser : MonoBehaviour
     {
         if(IsPickUp)
         {
-            // Hero is cleared when the hero leaves the trigger, so pickup needs the hero to stay
-            // in range until collected.
+            // Hero stays set while the item flies in, even after the hero leaves the trigger.
             transform.position = Vector3.MoveTowards(transform.position, Hero.position, PickSpeed * Time.deltaTime);
             // Collected within 1.5 units; the flag is set before the object returns to the pool.
             if (Vector3.Distance(transform.position, Hero.position) < 1.5f)
@@ -90,7 +89,7 @@ public class ToolLaser : MonoBehaviour
         if (collision.tag == "Hero")
         {
             inArea = false;
-            Hero = null;
+            if (!IsPickUp) Hero = null;
         }
     }
 
@@ -110,6 +109,7 @@ public class ToolLaser : MonoBehaviour
         {
             PlayerManager.Instance.Money -= Price;
             Pri.SetActive(false);
+            IsOnSale = false;
             IsPickUp = true;
 
         }

@@ -64,7 +64,7 @@ public class ToolRing : MonoBehaviour
     {
         if (IsPickUp)
         {
-            // Needs Hero set; leaving the trigger mid-pickup clears it.
+            // Hero stays set while the item flies in, even after the hero leaves the trigger.
             transform.position = Vector3.MoveTowards(transform.position, Hero.position, PickSpeed * Time.deltaTime);
             if (Vector3.Distance(transform.position, Hero.position) < 1.5f)
             {
@@ -93,7 +93,7 @@ public class ToolRing : MonoBehaviour
         if (collision.tag == "Hero")
         {
             inArea = false;
-            Hero = null;
+            if (!IsPickUp) Hero = null;
         }
     }
 
@@ -113,6 +113,7 @@ public class ToolRing : MonoBehaviour
         {
             PlayerManager.Instance.Money -= Price;
             Pri.SetActive(false);
+            IsOnSale = false;
             IsPickUp = true;
 
         }

@@ -59,8 +59,7 @@ public class ToolSeparation : MonoBehaviour
     {
         if (IsPickUp)
         {
-            // Moves at PickSpeed units per second toward the hero, who must remain in the trigger
-            // so Hero stays set.
+            // Moves at PickSpeed units per second toward the hero; Hero stays set while it flies in.
             transform.position = Vector3.MoveTowards(transform.position, Hero.position, PickSpeed * Time.deltaTime);
             if (Vector3.Distance(transform.position, Hero.position) < 1.5f)
             {
@@ -89,7 +88,7 @@ public class ToolSeparation : MonoBehaviour
         if (collision.tag == "Hero")
         {
             inArea = false;
-            Hero = null;
+            if (!IsPickUp) Hero = null;
         }
     }
 
@@ -109,6 +108,7 @@ public class ToolSeparation : MonoBehaviour
         {
             PlayerManager.Instance.Money -= Price;
             Pri.SetActive(false);
+            IsOnSale = false;
             IsPickUp = true;
 
         }

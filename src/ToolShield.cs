@@ -94,7 +94,7 @@ public class ToolShield : MonoBehaviour
         if (collision.tag == "Hero")
         {
             inArea = false;
-            Hero = null;
+            if (!IsPickUp) Hero = null;
         }
     }
 
@@ -114,6 +114,7 @@ public class ToolShield : MonoBehaviour
         {
             PlayerManager.Instance.Money -= Price;
             Pri.SetActive(false);
+            IsOnSale = false;
             IsPickUp = true;
 
         }

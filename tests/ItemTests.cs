@@ -57,10 +57,15 @@ public class ItemTests : Play
         Assert.False(Manager.IsLaser);
         Assert.Equal(laser.Price - 1, Manager.Money);
         Manager.Money = laser.Price + 5;
+        hero.transform.position = laser.transform.position + new Vector3(1.7f, 0);
+        Input.SetAxis("Horizontal", 1);
         Key(KeyCode.Q);
-        Assert.False(laser.Pri.activeSelf);
         Assert.Equal(5, Manager.Money);
         Engine.Run(0.5f);
+        Input.SetAxis("Horizontal", 0);
+        Assert.False(laser.Pri.activeSelf);
+        Assert.False(Manager.IsLaser);
+        Engine.Run(1);
         Assert.True(Manager.IsLaser);
         NoErrors();
     }
