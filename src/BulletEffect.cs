@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 public class BulletEffect : MonoBehaviour
@@ -8,16 +9,17 @@ public class BulletEffect : MonoBehaviour
         
     }
     private void OnEnable() {
-       // Every effect goes back to its pool 3 seconds after it is enabled.
-       Invoke("selfDestruct",3f);
+       // Every effect goes back to its pool 3 seconds after it is enabled; deactivation stops the wait.
+       StartCoroutine(selfDestruct());
     }
     void Update()
     {
         
     }
 
-    private void selfDestruct()
+    private IEnumerator selfDestruct()
     {
+        yield return new WaitForSeconds(3f);
         // whoTrail must match the pool it came from; other values are never returned.
         if(whoTrail=="EnemyHitVFX")
         {

@@ -129,12 +129,14 @@ public class ItemTests : Play
     public void HitEffectsReturnAfterThreeSecondsYellRepeatsAndHitPauseStopsTime()
     {
         StartGame();
+        Engine.Run(1);
         GameObject effect = Manager.EnemyHitVFXPool.SpawnObject(Vector3.zero, Quaternion.identity);
         Engine.Run(2.9f);
         Assert.True(effect.activeSelf);
         Engine.Run(0.2f);
         Assert.False(effect.activeSelf);
         Assert.Contains(effect, Manager.EnemyHitVFXPool.pool);
+        Assert.Equal(Manager.EnemyHitVFXPool.pool.Distinct().Count(), Manager.EnemyHitVFXPool.pool.Count);
 
         Manager.HitPause(30);
         Assert.Equal(0, Time.timeScale);
