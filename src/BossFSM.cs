@@ -149,10 +149,9 @@ public class BossFSM : MonoBehaviour
         HeroTarget=PlayerManager.Instance.HeroPos;
         health-=v;
         HitWhite();
-        if(health<=0)
+        if(health<=0&&health+v>0)
         {
-            // Death is delayed 2 seconds. Further hits in that time call Invoke again, so Die can
-            // be queued more than once.
+            // Death is delayed 2 seconds; only the hit that takes health to zero queues Die.
             Invoke("Die",2);
         }
         // Crossing 40 health switches once to the second form; IsEvolve makes later hits skip

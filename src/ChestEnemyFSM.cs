@@ -111,7 +111,8 @@ public class ChestEnemyFSM : MonoBehaviour
     {
         health -= v;
         HitWhite();
-        if (health <= 0)
+        // Only the hit that takes health to zero kills; later hits in the same frame find it dead.
+        if (health <= 0 && health + v > 0)
         {
             // Position is read after Destroy is called, which still works because Unity destroys
             // the object at the end of the frame.

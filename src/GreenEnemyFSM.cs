@@ -143,7 +143,8 @@ public class GreenEnemyFSM : MonoBehaviour
         // Damage is subtracted, so v is the amount lost.
         parameter.health -= v;
         HitWhite();
-        if (parameter.health <=0)
+        // Only the hit that takes health to zero kills; later hits in the same frame find it dead.
+        if (parameter.health <=0 && parameter.health + v > 0)
         {
             // Needs a RoomTrigger on a parent to keep the room's enemy count.
             gameObject.GetComponentInParent<RoomTrigger>().Enemiescut -= 1;

@@ -190,7 +190,7 @@ public class WizardEnemyFSM : MonoBehaviour
     {
         health -= v;
         HitWhite();
-        if (health <= 0)
+        if (health <= 0 && health + v > 0)
         {
             // The room's enemy count is lowered exactly when health first reaches zero or below;
             // this requires a RoomTrigger on a parent.

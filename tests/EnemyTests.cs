@@ -156,7 +156,9 @@ public class EnemyTests : Play
         Assert.Equal(Manager.Whitefrash_body, enemy.GetComponent<SpriteRenderer>().material);
         Engine.Run(0.1f);
         Assert.Equal(Manager.default_body, enemy.GetComponent<SpriteRenderer>().material);
+        // Two hits in the frame of its death: it dies once.
         enemy.SendMessage("HealthChange", 4);
+        enemy.SendMessage("HealthChange", 1);
         Engine.Step();
         Assert.DoesNotContain(enemy.gameObject, Engine.Objects);
         Assert.Equal(inRoom - 1, room.Enemiescut);
@@ -165,18 +167,30 @@ public class EnemyTests : Play
         Engine.Run(3);
         Assert.False(effect.activeSelf);
 
+        WizardEnemyFSM wizard = All<WizardEnemyFSM>().First();
+        RoomTrigger wizardRoom = wizard.gameObject.GetComponentInParent<RoomTrigger>();
+        int wizardsRoom = wizardRoom.Enemiescut;
+        wizard.SendMessage("HealthChange", wizard.health);
+        wizard.SendMessage("HealthChange", 1);
+        Engine.Step();
+        Assert.Equal(wizardsRoom - 1, wizardRoom.Enemiescut);
+
         GameObject chest = Object.Instantiate(Find<mapCreat>().EnemiesList[1], Vector3.zero, Quaternion.identity);
         chest.SendMessage("HealthChange", 5);
+        chest.SendMessage("HealthChange", 1);
         Engine.Step();
         Assert.Equal(1, All<ToolRing>().Count() + All<ToolShield>().Count() + All<ToolLaser>().Count() + All<ToolSeparation>().Count());
 
         BossFSM boss = Find<BossFSM>();
+        RoomTrigger bossRoom = boss.gameObject.GetComponentInParent<RoomTrigger>();
         int coins = All<Coin>().Count();
         boss.SendMessage("HealthChange", 50);
+        boss.SendMessage("HealthChange", 1);
         Engine.Run(1.9f);
         Assert.Contains(boss.gameObject, Engine.Objects);
         Engine.Run(0.2f);
         Assert.DoesNotContain(boss.gameObject, Engine.Objects);
+        Assert.Equal(0, bossRoom.Enemiescut);
         Assert.InRange(All<Coin>().Count() - coins, 1, 99);
         NoErrors();
     }
