@@ -34,7 +34,7 @@ public class ChestEnemyFSM : MonoBehaviour
     }
 
     /// <summary>
-    /// States are built in Awake so FixedUpdate always finds a current state; Idle is entered last,
+    /// States are built in Awake so Update always finds a current state; Idle is entered last,
     /// after every entry exists.
     /// </summary>
     private void Awake()
@@ -47,10 +47,10 @@ public class ChestEnemyFSM : MonoBehaviour
         TransformState(ChestStateType.Idle);
     }
     /// <summary>
-    /// The prompt is hidden every physics step once awake, because the trigger handlers stop
-    /// touching it after waking.
+    /// States run every frame, so the idle state sees each E press. The prompt is hidden every
+    /// frame once awake.
     /// </summary>
-    private void FixedUpdate()
+    private void Update()
     {
         currentState.OnUpdate();
         if (isWake)
@@ -80,9 +80,8 @@ public class ChestEnemyFSM : MonoBehaviour
     }
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        // Only a sleeping chest tracks the hero here, so after waking hasTarget keeps whatever it
-        // last held.
-        if (collision.tag == "Hero"&&!isWake)
+        // hasTarget follows the hero in and out, awake or not; Update hides the prompt once awake.
+        if (collision.tag == "Hero")
         {
             Interact.SetActive(true);
             hasTarget = true;
@@ -90,7 +89,7 @@ public class ChestEnemyFSM : MonoBehaviour
     }
     private void OnTriggerExit2D(Collider2D collision)
     {
-        if (collision.tag == "Hero" && !isWake)
+        if (collision.tag == "Hero")
         {
             Interact.SetActive(false);
             hasTarget = false;

@@ -75,9 +75,11 @@ public class EnemyTests : Play
         Engine.Step();
         Assert.Equal("ChestEnemyPretend", chest.animator.state);
         Assert.True(chest.Interact.activeSelf);
+        Manager.HitPause(hero.HitPausetime);
         Key(KeyCode.E);
         Assert.True(chest.isWake);
-        hero.transform.position += new Vector3(-30, 0);
+        // Still in its sight, below the sweeps.
+        hero.transform.position = chest.transform.position + new Vector3(0, -2);
         Assert.True(RunUntil(() => chest.animator.state == "ChestEnemyAttack", 2));
         Assert.True(RunUntil(() => chest.animator.state == "ChestEnemyIdle", 2));
         Vector2[] shots = All<Bullet>().Select(b => b.GetComponent<Rigidbody2D>().velocity).ToArray();
@@ -87,6 +89,11 @@ public class EnemyTests : Play
         Engine.Run(0.9f);
         Assert.Equal("ChestEnemyIdle", chest.animator.state);
         Assert.True(RunUntil(() => chest.animator.state == "ChestEnemyAttack", 0.2f));
+        hero.transform.position += new Vector3(-30, 0);
+        Assert.True(RunUntil(() => chest.animator.state == "ChestEnemyIdle", 2));
+        Assert.False(RunUntil(() => chest.animator.state == "ChestEnemyAttack", 2));
+        hero.transform.position += new Vector3(30, 0);
+        Assert.True(RunUntil(() => chest.animator.state == "ChestEnemyAttack", 1.2f));
         NoErrors();
     }
 
