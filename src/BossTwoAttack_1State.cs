@@ -36,9 +36,8 @@ public class BossTwoAttack_1State:IState
             if(manager.LookDirection.x>0)
             {
                 ForwardDir=-1000;
-                // When the boss faces right, HScope is negated again on each spawn, so the side
-                // flips every ghost.
-                HScope=-HScope;
+                // When the boss faces right, every ghost spawns on its left.
+                HScope=-Mathf.Abs(HScope);
             }
             Vector3 SpawnSite=new Vector3(manager.transform.position.x+HScope, manager.transform.position.y+Random.Range(-13,13));
             // The aim point is 1000 units away along x, so each ghost flies almost straight

@@ -119,7 +119,11 @@ public class EnemyTests : Play
         Bullet[] ghosts = All<Bullet>().Where(b => b.IsGhost).ToArray();
         Assert.Equal(boss.TwoAttack_1GhostCut, ghosts.Length);
         Assert.All(ghosts, g => Assert.True(Mathf.Abs(g.GetComponent<Rigidbody2D>().velocity.y) < Mathf.Abs(g.GetComponent<Rigidbody2D>().velocity.x) / 10));
-        Engine.Run(3);
+        // Every ghost comes from behind the boss and flies on toward the hero.
+        float toHero = hero.transform.position.x - boss.transform.position.x;
+        Assert.All(ghosts, g => Assert.True((g.transform.position.x - boss.transform.position.x) * toHero < 0 && g.GetComponent<Rigidbody2D>().velocity.x * toHero > 0));
+        // 3 s, and the hit pause of the ghost that reaches the hero.
+        Engine.Run(3.1f);
         Assert.All(ghosts, g => Assert.False(g.gameObject.activeSelf));
 
         RoomTrigger room = boss.gameObject.GetComponentInParent<RoomTrigger>();
