@@ -65,6 +65,8 @@ public class HeroControl : MonoBehaviour
     private float ProtectedTime = 0.5f;
     private float Protecttimer;
     
+    // One-frame presses, kept from Update until the next physics step reads them.
+    bool MouseDown, MouseUp, DashDown;
 
 
 
@@ -81,7 +83,10 @@ public class HeroControl : MonoBehaviour
 
     private void Update()
     {
-        
+        // A frame may run no physics step, or several, so presses are collected here.
+        MouseDown |= Input.GetMouseButtonDown(0);
+        MouseUp |= Input.GetMouseButtonUp(0);
+        DashDown |= Input.GetKeyDown(KeyCode.LeftShift);
     }
     private void FixedUpdate()
     {
@@ -145,13 +150,13 @@ public class HeroControl : MonoBehaviour
 
         if (PlayerManager.Instance.IsLaser)
         {
-            if (Input.GetMouseButtonDown(0))
+            if (MouseDown)
             {
                 audioSource.Play();
                 laser.enabled = true;
                 isShootingLaser = true;
             }
-            if (Input.GetMouseButtonUp(0))
+            if (MouseUp)
             {
                 audioSource.Stop();
                 laser.enabled = false;
@@ -161,9 +166,9 @@ public class HeroControl : MonoBehaviour
             if (isShootingLaser)
             {
                 audioSource.volume = 5f;
-                // If the ray hits nothing, hit.point is zero and the beam ends at the world
-                // origin.
                 RaycastHit2D hit = Physics2D.Raycast(Muzzle.transform.position, LaunchDirection, 30, LayerMask.GetMask("Default"));
+                // If the ray hits nothing, the beam ends 30 units out.
+                if (hit.collider == null) hit.point = (Vector2)Muzzle.transform.position + LaunchDirection * 30;
                 // Edge points are local to LaserCheck; the start is fixed one unit up.
                 collidepos[0] = new Vector2(0, 1);
                 collidepos[1] = new Vector2(hit.point.x - transform.position.x, hit.point.y - transform.position.y);
@@ -180,11 +185,11 @@ public class HeroControl : MonoBehaviour
         }
         else
         {
-            if (Input.GetMouseButtonDown(0))
+            if (MouseDown)
             {
                 isShootingBullet = true;
             }
-            if (Input.GetMouseButtonUp(0))
+            if (MouseUp)
             {
                 isShootingBullet = false;
                 LaunchTimer = 0;
@@ -214,7 +219,7 @@ public class HeroControl : MonoBehaviour
                 LaunchTimer -= Time.deltaTime;
             }
         }
-
+        MouseDown = MouseUp = DashDown = false;
     }
     private void Launch()
     {
@@ -261,7 +266,7 @@ public class HeroControl : MonoBehaviour
     {
         if(!isDashing)
         {
-            if (Input.GetKeyDown(KeyCode.LeftShift))
+            if (DashDown)
             {
                 if (Mathf.Abs(MoveDirection.x) >= Mathf.Abs(MoveDirection.y))
                 {

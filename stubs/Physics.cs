@@ -74,6 +74,7 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Vector2 point;
+        public Collider2D collider;
     }
 
     public static class LayerMask
@@ -122,7 +123,7 @@ namespace UnityEngine
                 if (Clip(origin, d * distance, c, out float enter, out _) && enter * distance < nearestT)
                 {
                     nearestT = enter * distance;
-                    nearest = new RaycastHit2D { point = origin + d * nearestT };
+                    nearest = new RaycastHit2D { point = origin + d * nearestT, collider = c };
                 }
             }
             return nearest;

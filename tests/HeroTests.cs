@@ -31,6 +31,7 @@ public class HeroTests : Play
         Input.SetAxis("Horizontal", 0);
         Assert.Equal(start.x + 3, hero.transform.position.x, 1);
         Key(KeyCode.LeftShift);
+        Engine.Step();
         Assert.True(hero.DashVFXRIGHT.activeSelf);
         Engine.Run(0.3f);
         Assert.False(hero.DashVFXRIGHT.activeSelf);
@@ -42,6 +43,7 @@ public class HeroTests : Play
         Engine.Step();
         Input.SetAxis("Horizontal", 0);
         Key(KeyCode.LeftShift);
+        Engine.Step();
         Assert.True(hero.DashVFXLEFT.activeSelf);
         Engine.Run(0.3f);
         Assert.Equal(before.x - 4 + 1 + 0.4f, hero.transform.position.x, 2);
@@ -54,7 +56,7 @@ public class HeroTests : Play
         HeroControl hero = StartGame();
         GreenEnemyFSM enemy = EnemyInFront(hero);
         Input.SetMouseButton(true);
-        Engine.Step();
+        Engine.Run(0.04f);
         Bullet first = Find<Bullet>();
         Assert.Equal(Manager.BulletSpeed + Manager.MoveSpeed, first.GetComponent<Rigidbody2D>().velocity.x / Time.fixedDeltaTime, 0);
         Assert.Equal(0, first.GetComponent<Rigidbody2D>().velocity.y, 1);
@@ -77,7 +79,7 @@ public class HeroTests : Play
         Manager.HinderPool.SpawnObject(hero.transform.position + new Vector3(3, 0), Quaternion.identity);
         Aim(hero, hero.transform.position + new Vector3(3, 1));
         Input.SetMouseButton(true);
-        Engine.Step();
+        Engine.Run(0.04f);
         Bullet stopped = Find<Bullet>();
         Engine.Run(0.3f);
         Assert.False(stopped.gameObject.activeSelf);
@@ -88,6 +90,7 @@ public class HeroTests : Play
         Input.SetMouseButton(true);
         Engine.Step();
         Input.SetMouseButton(false);
+        Engine.Step();
         Bullet through = Find<Bullet>();
         Engine.Run(0.3f);
         Assert.True(through.transform.position.x > hero.transform.position.x + 4);
@@ -103,15 +106,32 @@ public class HeroTests : Play
         Manager.IsLaser = true;
         GreenEnemyFSM enemy = EnemyInFront(hero);
         Input.SetMouseButton(true);
-        Engine.Step();
+        Engine.Run(0.04f);
         Assert.True(hero.laser.enabled);
         Assert.Equal(hero.Muzzle.transform.position, hero.laser.GetPosition(0));
         Assert.Equal(enemy.transform.position.x - 0.5f, hero.laser.GetPosition(1).x, 1);
         Engine.Run(0.2f);
         Assert.Equal(4, enemy.parameter.health);
         Input.SetMouseButton(false);
-        Engine.Step();
+        Engine.Run(0.04f);
         Assert.False(hero.laser.enabled);
+
+        // Pressed or released during a hit pause, when no physics step runs, the mouse still counts.
+        Manager.HitPause(hero.HitPausetime);
+        Input.SetMouseButton(true);
+        Engine.Run(0.2f);
+        Assert.True(hero.laser.enabled);
+        Manager.HitPause(hero.HitPausetime);
+        Input.SetMouseButton(false);
+        Engine.Run(0.2f);
+        Assert.False(hero.laser.enabled);
+
+        // Nothing within 30 units: the beam ends 30 units out.
+        hero.transform.position = new Vector3(500, 500);
+        Aim(hero, hero.transform.position + new Vector3(10, 1));
+        Input.SetMouseButton(true);
+        Engine.Run(0.04f);
+        Assert.Equal(hero.Muzzle.transform.position + new Vector3(30, 0), hero.laser.GetPosition(1));
         NoErrors();
     }
 
