@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public class PauseMenu : MonoBehaviour
 {
     /// <summary>
-    /// Static, so it outlives scene loads; Mainmenu resets it along with time scale.
+    /// Static, so it outlives scene loads; Mainmenu and Restart reset it along with time scale.
     /// </summary>
     public static bool GameIsPause = false;
     public GameObject pauseMenu;
@@ -69,11 +69,13 @@ public class PauseMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Reloads the game scene without resetting time scale or the pause flag.
+    /// Reloads the game scene, running and unpaused, as Mainmenu does.
     /// </summary>
     public void Restart()
     {
         Diedmenu.SetActive(false);
+        GameIsPause = false;
+        Time.timeScale = 1f;
         SceneManager.LoadScene(1);
     }
 

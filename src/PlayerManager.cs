@@ -145,10 +145,10 @@ public class PlayerManager : MonoBehaviour
     {
         float pause = duration / 60;
         Time.timeScale = 0;
-        // Realtime wait is needed because scaled time is stopped; afterwards time scale is forced
-        // to 1 whatever it was before.
+        // Realtime wait is needed because scaled time is stopped; afterwards time runs again
+        // unless the pause menu is open.
         yield return new WaitForSecondsRealtime(pause);
-        Time.timeScale = 1;
+        Time.timeScale = PauseMenu.GameIsPause ? 0 : 1;
     }
 
     private bool isShake = false;

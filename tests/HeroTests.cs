@@ -196,9 +196,12 @@ public class HeroTests : Play
         menu.Pause();
         menu.Resume();
         Assert.Equal(1, Time.timeScale);
+        Key(KeyCode.Escape);
         menu.Restart();
         Assert.Equal(1, Engine.ActiveScene);
         Assert.NotEqual(menu, Find<PauseMenu>());
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(PauseMenu.GameIsPause);
         Find<PauseMenu>().Mainmenu();
         Assert.Equal(0, Engine.ActiveScene);
         SceneManager.LoadScene(1);
