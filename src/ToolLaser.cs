@@ -69,6 +69,7 @@ public class ToolLaser : MonoBehaviour
                 // Returned to LaserPool; the object must come from that pool.
                 PlayerManager.Instance.LaserPool.ReturnObject(gameObject);
                 onetimego = false;
+                IsPickUp = false;
 
             }
         }

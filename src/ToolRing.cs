@@ -73,6 +73,7 @@ public class ToolRing : MonoBehaviour
                 PlayerManager.Instance.IsRing = true;
                 PlayerManager.Instance.RingPool.ReturnObject(gameObject);
                 onetimego = false;
+                IsPickUp = false;
 
             }
         }

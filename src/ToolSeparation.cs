@@ -68,6 +68,7 @@ public class ToolSeparation : MonoBehaviour
                 // Must be returned to the pool it came from; returning deactivates it.
                 PlayerManager.Instance.SeparationPool.ReturnObject(gameObject);
                 onetimego = false;
+                IsPickUp = false;
 
             }
         }

@@ -74,6 +74,7 @@ public class ToolShield : MonoBehaviour
                 PlayerManager.Instance.IsShield = true;
                 PlayerManager.Instance.ShieldPool.ReturnObject(gameObject);
                 onetimego = false;
+                IsPickUp = false;
 
             }
         }

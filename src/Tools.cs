@@ -50,9 +50,9 @@ public class Tools : MonoBehaviour
     protected void Update_Sale()
     {    
         
-        // The purchase goes through only when Money is at least Price, so Money never drops below
-        // zero here; Price 0 makes the item free.
-        if (Input.GetKeyDown(KeyCode.E) && inArea && PlayerManager.Instance.Money >= Price)
+        // The purchase goes through only when Money is at least Price and the item is not already
+        // on its way, so Money never drops below zero here; Price 0 makes the item free.
+        if (Input.GetKeyDown(KeyCode.E) && inArea && PlayerManager.Instance.Money >= Price && !IsPickUp)
         {
             // Money is deducted before the price tag is hidden and IsPickUp is set, all in the
             // same frame.

@@ -56,17 +56,39 @@ public class ItemTests : Play
         Engine.Run(0.5f);
         Assert.False(Manager.IsLaser);
         Assert.Equal(laser.Price - 1, Manager.Money);
-        Manager.Money = laser.Price + 5;
+        Manager.Money = 2 * laser.Price + 5;
         hero.transform.position = laser.transform.position + new Vector3(1.7f, 0);
         Input.SetAxis("Horizontal", 1);
         Key(KeyCode.Q);
-        Assert.Equal(5, Manager.Money);
+        Key(KeyCode.Q);
+        Assert.Equal(laser.Price + 5, Manager.Money);
         Engine.Run(0.5f);
         Input.SetAxis("Horizontal", 0);
         Assert.False(laser.Pri.activeSelf);
         Assert.False(Manager.IsLaser);
         Engine.Run(1);
         Assert.True(Manager.IsLaser);
+
+        // The others also follow a hero who walks off; collected, each waits for Q when it comes out again.
+        foreach (ObjecPool pool in new[] { Manager.RingPool, Manager.ShieldPool, Manager.SeparationPool })
+        {
+            Transform tool = pool.SpawnObject(hero.transform.position + Vector3.up, Quaternion.identity).transform;
+            Engine.Run(0.6f);
+            hero.transform.position = tool.position + new Vector3(1.7f, 0);
+            Input.SetAxis("Horizontal", 1);
+            Key(KeyCode.Q);
+            Engine.Run(0.5f);
+            Input.SetAxis("Horizontal", 0);
+            Engine.Run(1);
+            Assert.False(tool.gameObject.activeSelf);
+        }
+        Assert.True(Manager.IsShield && Manager.IsSeparation);
+        Manager.IsRing = false;
+        foreach (ObjecPool pool in new[] { Manager.RingPool, Manager.LaserPool, Manager.ShieldPool, Manager.SeparationPool })
+            for (int i = 0; i < 2; i++) pool.SpawnObject(hero.transform.position + new Vector3(6, 0), Quaternion.identity);
+        Engine.Run(1.5f);
+        Assert.Equal(8, PowerUps());
+        Assert.False(Manager.IsRing);
         NoErrors();
     }
 
