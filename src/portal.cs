@@ -21,6 +21,7 @@ public class portal : MonoBehaviour
         {
             PlayerPrefs.SetInt("State", 1);         //可以知道是从主界面还是大厅进入
             Interact.SetActive(false);              //按下位置变化
+            inArea = false;                         // The level loads once; E again does nothing.
             StartCoroutine(LoadLevel());
         }
     }
