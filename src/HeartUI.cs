@@ -39,17 +39,16 @@ public class HeartUI : MonoBehaviour
     {
         if (interatorForHealth != PlayerManager.Instance.HeroHealth-1)
         {
-            // Only the single heart at the old index is removed or added, so a change of more than
-            // one per frame leaves other hearts out of step.
-            if(interatorForHealth>PlayerManager.Instance.HeroHealth-1) 
+            // One heart is removed or added a frame until the hearts match health; none below the first.
+            if(interatorForHealth>PlayerManager.Instance.HeroHealth-1 && interatorForHealth>=0) 
             {
                 HealthDrop(interatorForHealth);
-                interatorForHealth= PlayerManager.Instance.HeroHealth-1;
+                interatorForHealth--;
             }
             else if(interatorForHealth <PlayerManager.Instance.HeroHealth-1) 
             {
                 HeartEnhance(interatorForHealth+1);
-                interatorForHealth= PlayerManager.Instance.HeroHealth-1;
+                interatorForHealth++;
             
             }
         }
