@@ -59,9 +59,9 @@ public class Bullet : MonoBehaviour
            if(!HitTarget)
            {
                Vector3 v=target-transform.position;
-               // 57.29578 turns radians into degrees; Atan2(x, y) gives the angle from the up
-               // axis, so the bullet's up side faces the target.
-               float angle=360-Mathf.Atan2(v.x,v.y)*57.29578f;
+               // Atan2(x, y) gives the angle from the up axis, so the bullet's up side faces the
+               // target.
+               float angle=360-Mathf.Atan2(v.x,v.y)*Mathf.Rad2Deg;
                transform.eulerAngles=new Vector3(0,0,angle);
                transform.rotation=transform.rotation*Quaternion.Euler(0,0,rotationAngle);
               transform.Translate(Vector3.up*BulletSpeed*Time.deltaTime);

@@ -177,7 +177,7 @@ public class HeroControl : MonoBehaviour
                 edgeCollider2d.points=collidepos;
                 laser.SetPosition(0, Muzzle.transform.position);
                 laser.SetPosition(1, hit.point);
-                LaserHitVFX.transform.position = (Vector3)hit.point;
+                LaserHitVFX.transform.position = hit.point;
 
                 LaserHitVFX.SetActive(true);
             }

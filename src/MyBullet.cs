@@ -18,8 +18,7 @@ public class MyBullet : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        var tag = collision.tag;
-        if(tag == "Wall")
+        if(collision.tag == "Wall")
         {
             Destroy(gameObject);
         }

@@ -26,7 +26,7 @@ public class Yell : MonoBehaviour
         {
             // Plays at three times the global source volume.
             audioSource.PlayOneShot(yellSource, PlayerManager.Instance.SourceVolume * 3);
-            yellTime = yellTime = UnityEngine.Random.Range(10f, 20f);
+            yellTime = UnityEngine.Random.Range(10f, 20f);
             timer = 0;
         }
         else

@@ -296,8 +296,7 @@ public class mapCreat : MonoBehaviour
         /// </summary>
         private void BirthPatrolEnemy(Vector3 v, EnemyType e)       //生成敌人，并将生成的敌人赋为自身子物体
         {
-            Vector3 vv = v;
-            GameObject g=Instantiate(mp.Enemies[e],vv,Quaternion.identity);
+            GameObject g=Instantiate(mp.Enemies[e],v,Quaternion.identity);
             g.transform.SetParent(RoomTri.transform);
             RoomTrigger rt = RoomTri.GetComponent<RoomTrigger>();
             rt.Enemiescut++;                //给触发器加载敌人数量
@@ -327,14 +326,14 @@ public class mapCreat : MonoBehaviour
 
             if (e == EnemyType.GreenEnemy)          
             {
-                g.GetComponent<GreenEnemyFSM>().parameter.InitialSite = vv;     //确认巡逻点
+                g.GetComponent<GreenEnemyFSM>().parameter.InitialSite = v;     //确认巡逻点
             }else if (e == EnemyType.WizardEnemy)
             {
-                g.GetComponent<WizardEnemyFSM>().InitialSite = vv;  //确认巡逻点
+                g.GetComponent<WizardEnemyFSM>().InitialSite = v;  //确认巡逻点
             }
             else if (e == EnemyType.Boss)
             {
-                g.GetComponent<BossFSM>().InitialSite = vv;        //确认巡逻点
+                g.GetComponent<BossFSM>().InitialSite = v;        //确认巡逻点
             }
             return;
 
