@@ -32,27 +32,27 @@ public class BossChaseState:IState
         {
             // The first form picks from attacks 0 and 1; the second form also allows the ghost
             // wave and the dash.
-            int EnforceAttack=Random.Range(0,2);
+            int AttackIndex=Random.Range(0,2);
             if(manager.IsEvolve)
             {
-                EnforceAttack=Random.Range(0,4);
+                AttackIndex=Random.Range(0,4);
             }
-            if(EnforceAttack==0)
+            if(AttackIndex==0)
             {
                 manager.TransitionState(BossStateType.OneAttack_1);
                 timer=0;
             }
-            else if(EnforceAttack==1)
+            else if(AttackIndex==1)
             {
                 manager.TransitionState(BossStateType.OneAttack_2);
                 timer=0;
             }
-            else if(EnforceAttack==2)
+            else if(AttackIndex==2)
             {
                 manager.TransitionState(BossStateType.TwoAttack_1);
                 timer=0;
             }
-            else if(EnforceAttack==3)
+            else if(AttackIndex==3)
             {
                 manager.TransitionState(BossStateType.TwoAttack_2);
                 timer=0;

@@ -42,7 +42,7 @@ public class BossFSM : MonoBehaviour
     public AudioSource audioSource;
     //状态字典
     private Dictionary<BossStateType,IState> state=new Dictionary<BossStateType, IState>();
-    private IState currentSate;
+    private IState currentState;
     public Animator animator;
     public GameObject DeadVFX;
     public GameObject coin;
@@ -69,7 +69,7 @@ public class BossFSM : MonoBehaviour
 
     private void Update()
     {
-        currentSate.OnUpdate();
+        currentState.OnUpdate();
     }
 
     /// <summary>
@@ -78,12 +78,12 @@ public class BossFSM : MonoBehaviour
     /// </summary>
     public void TransitionState(BossStateType type)
     {
-        if(currentSate!=null)
+        if(currentState!=null)
         {
-            currentSate.OnExit();
+            currentState.OnExit();
         }
-        currentSate=state[type];
-        currentSate.OnEnter();
+        currentState=state[type];
+        currentState.OnEnter();
     }
 
     /// <summary>

@@ -123,7 +123,7 @@ public class BusinessMan : MonoBehaviour
     /// Rolls again until it finds a type not yet used. goodsList is never cleared, so a fifth call
     /// would loop forever; only four types exist.
     /// </summary>
-    public void CreatGoods(Vector3 vib)
+    public void CreatGoods(Vector3 site)
     {
         int cut;
         do
@@ -133,25 +133,25 @@ public class BusinessMan : MonoBehaviour
         switch(cut)
         {
             case 0:
-            GameObject r=PlayerManager.Instance.RingPool.SpawnObject(vib+Vector3.up*1f,Quaternion.identity);
+            GameObject r=PlayerManager.Instance.RingPool.SpawnObject(site+Vector3.up*1f,Quaternion.identity);
             ToolRing ring=r.GetComponent<ToolRing>();
             ring.IsOnSale=true;
             goodsList.Add(cut);
             break;
             case 1:
-            GameObject s=PlayerManager.Instance.ShieldPool.SpawnObject(vib+Vector3.up*1f,Quaternion.identity);
+            GameObject s=PlayerManager.Instance.ShieldPool.SpawnObject(site+Vector3.up*1f,Quaternion.identity);
             ToolShield shield=s.GetComponent<ToolShield>();
             shield.IsOnSale=true;
             goodsList.Add(cut);
             break;
             case 2:
-            GameObject l=PlayerManager.Instance.LaserPool.SpawnObject(vib+Vector3.up*1f,Quaternion.identity);
+            GameObject l=PlayerManager.Instance.LaserPool.SpawnObject(site+Vector3.up*1f,Quaternion.identity);
             ToolLaser laser=l.GetComponent<ToolLaser>();
             laser.IsOnSale=true;
             goodsList.Add(cut);
             break;
             case 3:
-            GameObject se=PlayerManager.Instance.SeparationPool.SpawnObject(vib+Vector3.up*1f,Quaternion.identity);
+            GameObject se=PlayerManager.Instance.SeparationPool.SpawnObject(site+Vector3.up*1f,Quaternion.identity);
             ToolSeparation separation=se.GetComponent<ToolSeparation>();
             separation.IsOnSale=true;
             goodsList.Add(cut);

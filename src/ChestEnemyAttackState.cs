@@ -4,7 +4,7 @@ public class ChestEnemyAttackState : IState
 {
     private ChestEnemyFSM manager;
     private float timer;
-    private int i;
+    private int bulletsLeft;
     /// <summary>
     /// Starting angle is a random whole degree from 0 to 90, since the top is excluded.
     /// </summary>
@@ -16,7 +16,7 @@ public class ChestEnemyAttackState : IState
     public void OnEnter()
     {
         // Counts down the bullets left in this volley.
-        i = manager.bulletcut;
+        bulletsLeft = manager.bulletcut;
         
         manager.animator.Play("ChestEnemyAttack");
 
@@ -30,7 +30,7 @@ public class ChestEnemyAttackState : IState
 
             manager.Attack(dir);
             initR += manager.R_offset;
-            i--;
+            bulletsLeft--;
             timer = 0;
         }
         else 
@@ -39,7 +39,7 @@ public class ChestEnemyAttackState : IState
 
         }
         // Ends the volley when the count reaches exactly zero; bulletcut must be positive.
-        if (i == 0)
+        if (bulletsLeft == 0)
         {
             manager.TransformState(ChestStateType.erect);
         }

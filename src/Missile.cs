@@ -34,7 +34,7 @@ public class Missile : MonoBehaviour
         MissileCountDown.SetActive(false);
         MissileDown.SetActive(false);
         MissileBlast.SetActive(false);
-        StartCoroutine(MissileCountDown0());
+        StartCoroutine(CountDownStage());
     }
 
     // Update is called once per frame
@@ -43,20 +43,20 @@ public class Missile : MonoBehaviour
         
     }
 
-    IEnumerator MissileCountDown0()
+    IEnumerator CountDownStage()
     {
         MissileCountDown.SetActive(true);
         yield return new WaitForSeconds(1.75f);
-        StartCoroutine(MissileDown0());
+        StartCoroutine(DownStage());
     }
-    IEnumerator MissileDown0()
+    IEnumerator DownStage()
     {
         MissileCountDown.SetActive(false);
         MissileDown.SetActive(true);
         yield return new WaitForSeconds(0.5f);
-        StartCoroutine(MissileBlast0());
+        StartCoroutine(BlastStage());
     }
-    IEnumerator MissileBlast0()
+    IEnumerator BlastStage()
     {
         // Only from here on does touching the missile kill the hero.
         IsAttack = true;

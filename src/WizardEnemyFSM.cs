@@ -201,8 +201,8 @@ public class WizardEnemyFSM : MonoBehaviour
             // the end of the frame.
             PlayerManager.Instance.DeadVFXPool.ReturnObjectForTime(VFX, 3);
             // Integer Range excludes 5, so each death drops 1 to 4 coins.
-            int output = UnityEngine.Random.Range(1, 5);
-            for (int i = 0; i < output; i++)
+            int coinCut = UnityEngine.Random.Range(1, 5);
+            for (int i = 0; i < coinCut; i++)
             {
                 PlayerManager.Instance.CoinPool.SpawnObject(transform.position + Vector3.up * 1, Quaternion.identity);
             }

@@ -250,9 +250,9 @@ public class mapCreat : MonoBehaviour
             }
         }
 
-        private void Creatitem(GameObject creatGameobject, Vector3 creatPosition, Quaternion craet)       //带父物体的实例化
+        private void Creatitem(GameObject creatGameobject, Vector3 creatPosition, Quaternion creatRotation)       //带父物体的实例化
         {
-            GameObject g = Instantiate(creatGameobject, creatPosition, craet);
+            GameObject g = Instantiate(creatGameobject, creatPosition, creatRotation);
             g.transform.SetParent(mp.gameObject.transform);
         }
 
@@ -719,9 +719,9 @@ public class mapCreat : MonoBehaviour
 
     #endregion
     #region 参数调用系
-    private GameObject Creatitem(GameObject creatGameobject, Vector3 creatPosition, Quaternion craet)   //具有返回值得实例化，除墙体
+    private GameObject Creatitem(GameObject creatGameobject, Vector3 creatPosition, Quaternion creatRotation)   //具有返回值得实例化，除墙体
     {
-        GameObject g = Instantiate(creatGameobject, creatPosition, craet);
+        GameObject g = Instantiate(creatGameobject, creatPosition, creatRotation);
         g.transform.SetParent(gameObject.transform);
         return g;
     }
@@ -729,9 +729,9 @@ public class mapCreat : MonoBehaviour
     /// <summary>
     /// Walls are parented to WallComposite, not this object, so they join its composite collider.
     /// </summary>
-    private void CreatWall(GameObject creatGameobject, Vector3 creatPosition, Quaternion craet)       //带父物体的实例化
+    private void CreatWall(GameObject creatGameobject, Vector3 creatPosition, Quaternion creatRotation)       //带父物体的实例化
     {
-        GameObject g = Instantiate(creatGameobject, creatPosition, craet);
+        GameObject g = Instantiate(creatGameobject, creatPosition, creatRotation);
         g.transform.parent = WallComposite.transform;
     }
 
